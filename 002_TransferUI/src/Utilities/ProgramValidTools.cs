@@ -515,7 +515,10 @@ namespace TransferUI.Utilities
                 System.Collections.Generic.List<string> webUrl_Count = new System.Collections.Generic.List<string>();
                 // Servers are tried in order and the first non-null SOAP reply wins; a failing
                 // server is logged and the next one tried.
-                webUrl_Count.Add("http://203.0.113.61/");
+                // The first time server is the config file's TimeServer setting; unset, it is
+                // this machine.
+                string timeServer = CommonTools.GetConfigValue(ConfigIniPath, "TimeServer");
+                webUrl_Count.Add(string.IsNullOrEmpty(timeServer) ? "http://127.0.0.1/" : timeServer);
                 webUrl_Count.Add("http://site1.timehost.example/");
                 webUrl_Count.Add("http://timeserver.example/");
                 webUrl_Count.Add("http://cal.timeserver.example/");

@@ -1,0 +1,9 @@
+namespace BackupLibrary
+{
+    /// <summary>
+    /// The backup databases that a clone can copy (CloneBaseModel.SelectedBackupDBs).
+    /// </summary>
+    public enum BackupDataBaseEnum
+    {
+    }
+}

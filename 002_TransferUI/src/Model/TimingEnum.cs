@@ -1,0 +1,9 @@
+namespace TransferUI.Model
+{
+    /// <summary>
+    /// When the register window is opened (ProgramValidTools.OpenRegisterWindow).
+    /// </summary>
+    public enum TimingEnum
+    {
+    }
+}
